@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class Walk : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}
