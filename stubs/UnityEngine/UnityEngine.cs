@@ -205,8 +205,9 @@ namespace UnityEngine
 				float r = c.radius + radius;
 				Vector3 p = c.transform.position - origin;
 				float along = Vector3.Dot(p, d);
-				float lateral = Vector3.Dot(p, p) - along * along;
-				if (Vector3.Dot(p, p) < r * r)
+				float square = Vector3.Dot(p, p);
+				float lateral = square - along * along;
+				if (square < r * r)
 				{
 					return overlapping;
 				}
