@@ -98,6 +98,7 @@ public class GameTests
 	[Fact]
 	public void BirdFliesToItsWaypoints()
 	{
+		Get("Waypoint 1").transform.position = new Vector3(12.2f, 8, -10);
 		Play("wait 30");
 		Near(new Vector3(12, 8, -10), Get("Bird"));
 		Play("wait 40");

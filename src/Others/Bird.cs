@@ -24,6 +24,7 @@ public class Bird : MonoBehaviour
         }
 
         rb = GetComponent<Rigidbody>();
+        posMargin += speed * Time.fixedDeltaTime / 2;
     }
     
     void FixedUpdate()

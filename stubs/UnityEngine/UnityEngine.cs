@@ -154,6 +154,11 @@ namespace UnityEngine
 		public static Vector3 operator *(Quaternion rotation, Vector3 v) => N.Vector3.Transform(v, rotation.q);
 	}
 
+	public static class Time
+	{
+		public static float fixedDeltaTime = 0.02f;
+	}
+
 	public static class Mathf
 	{
 		public static float Abs(float f) => MathF.Abs(f);
@@ -257,7 +262,7 @@ namespace UnityEngine
 		{
 			foreach (Rigidbody body in objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<Rigidbody>()).Where(b => b != null))
 			{
-				body.transform.position += body.velocity * 0.02f;
+				body.transform.position += body.velocity * Time.fixedDeltaTime;
 			}
 			List<SphereCollider> colliders = Colliders();
 			HashSet<(SphereCollider, SphereCollider)> now = colliders.SelectMany(a => colliders.Select(b => (a, b))).Where(p => p.a != p.b
